@@ -201,6 +201,7 @@ public class SAGSliderControl : MonoBehaviour {
 
         LargeMatRB2D = new Rigidbody2D[MaxLarge2DCount];
         LargeMatRB3D = new Rigidbody[MaxLarge3DCount];
+        LargeMat2DGO = new GameObject[MaxLarge2DCount];
         LargeMat3DGO = new GameObject[MaxLarge3DCount];
         LargeMat2DSR = new SpriteRenderer[MaxLarge2DCount];
         LargeMat2DTF = new Transform[MaxLarge2DCount];
