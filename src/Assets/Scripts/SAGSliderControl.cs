@@ -259,13 +259,13 @@ public class SAGSliderControl : MonoBehaviour {
                 int instantiated_index = material_index_modifier + i;
                 material_transform.SetParent(ParentTF, true);
                 if (CreateSmallMat) {
-                    material_transform.localPosition = DefaultSmallMatPlacement(i);
+                    material_transform.localPosition = DefaultSmallMatPlacement(instantiated_index);
                 }
                 else {
                     Vector3 localPos = LargeMatDefaultPos[i];
                     localPos = new Vector3(localPos.x, localPos.y, depth_offset);
                     material_transform.localPosition = localPos;
-                    LargeMatDefaultPos[i] = localPos;
+                    LargeMatDefaultPos[instantiated_index] = localPos;
                 }
                 TFs[instantiated_index] = material_transform;
                 GOs[instantiated_index] = instantiated_GO; 
