@@ -103,10 +103,10 @@ public class MillScene {
         m.OOB3DTeleportPoint = Make("OOB3DTeleportPoint").transform;
 
         // Media
-        m.WhiteDot = new Sprite();
-        m.WhiteDotDashed = new Sprite();
-        m.WhiteSquare = new Texture();
-        m.WhiteSquareDashed = new Texture();
+        m.WhiteDot = new Sprite { name = "WhiteDot" };
+        m.WhiteDotDashed = new Sprite { name = "WhiteDotDashed" };
+        m.WhiteSquare = new Texture { name = "WhiteSquare" };
+        m.WhiteSquareDashed = new Texture { name = "WhiteSquareDashed" };
         m.Large3DMat = new Material { mainTexture = m.WhiteSquare };
         m.Small3DMat = new Material { mainTexture = m.WhiteSquare };
         m.SmallMatPrefab2D = Medium("SmallMat2D", null, m.WhiteDot, false);

@@ -19,6 +19,7 @@ namespace UnityEngine {
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o && this == o;
         public override int GetHashCode() => base.GetHashCode();
+        public override string ToString() => $"{(this is Component c ? c.gameObject.name : name)} ({GetType().FullName})";
 
         // Copies a GameObject with its components
         public static T Instantiate<T>(T original) where T : Object {
