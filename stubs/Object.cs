@@ -202,10 +202,12 @@ namespace UnityEngine {
             Time.timeScale = 1;
         }
 
-        // One frame: the clocks move on, Start runs once on each active behaviour, then the coroutines resume
+        // One frame: the clocks move on, Start runs once on each active behaviour, then the coroutines
+        // that were waiting before this frame resume
         public static void Frame(float deltaTime) {
             Time.unscaledTime += deltaTime;
             Time.time += deltaTime * Time.timeScale;
+            Coroutine[] running = coroutines.ToArray();
             foreach (MonoBehaviour behaviour in behaviours.ToArray()) {
                 if (!behaviour.started && !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy) {
                     behaviour.started = true;
@@ -213,7 +215,7 @@ namespace UnityEngine {
                         ?.Invoke(behaviour, null);
                 }
             }
-            foreach (Coroutine coroutine in coroutines.ToArray()) {
+            foreach (Coroutine coroutine in running) {
                 if (coroutine.owner.destroyed) {
                     coroutine.done = true;
                 }
