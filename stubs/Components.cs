@@ -4,16 +4,16 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-    public enum ForceMode { Acceleration }
+    public enum ForceMode { VelocityChange }
 
     public class Rigidbody : Component {
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass, drag, angularDrag;
 
-        // An acceleration acts over one fixed step
+        // A velocity change is added at once, whatever the mass
         public void AddForce(Vector3 force, ForceMode mode) {
-            velocity += force * Time.fixedDeltaTime;
+            velocity += force;
         }
     }
 
@@ -37,7 +37,7 @@ namespace UnityEngine {
     }
 
     public class PhysicMaterial : Object {
-        public float bounciness, staticFriction;
+        public float bounciness, staticFriction, dynamicFriction;
     }
 
     public class PhysicsMaterial2D : Object {

@@ -160,7 +160,7 @@ public class JobTests {
         Assert.Equal(FirstOn(1, 9), Active("LargeMat3DGO"));
         Near(new Vector3(0.3f, 0.4f, 0), small3D.localPosition);
         Assert.Equal(30, small3D.eulerAngles.z, 3);
-        Near(new Vector3(1, 2, 0) * Time.fixedDeltaTime, body3D.velocity);
+        Near(new Vector3(1, 2, 0), body3D.velocity);
         Near(new Vector3(0, 0, 45), body3D.angularVelocity);
         Near(new Vector3(0, 0, 0), body2D.velocity);
         Assert.Equal(12, main.SlidersUI[7].value);
@@ -233,12 +233,12 @@ public class JobTests {
         }
         Rigidbody2D large2D = Main<Rigidbody2D[]>("LargeMatRB2D")[2], small2D = Main<Rigidbody2D[]>("SmallMatRB2D")[15];
         Rigidbody large3D = Main<Rigidbody[]>("LargeMatRB3D")[8], small3D = Main<Rigidbody[]>("SmallMatRB3D")[63];
-        Assert.Equal(new[] { 0.5f, 0.5f, 0.3f, 0.3f }, new[] { advanced.Large2DPM.bounciness, advanced.Large3DPM.bounciness,
-                                                              advanced.Large2DPM.friction, advanced.Large3DPM.staticFriction });
-        Assert.Equal(new[] { 0.6f, 0.6f, 0.9f, 0.9f }, new[] { advanced.Small2DPM.bounciness, advanced.Small3DPM.bounciness,
-                                                              advanced.Small2DPM.friction, advanced.Small3DPM.staticFriction });
-        Assert.Equal(new[] { 0.35f, 0.35f, 0.45f, 0.45f }, new[] { advanced.Liner2DPM.bounciness, advanced.Liner3DPM.bounciness,
-                                                                  advanced.Liner2DPM.friction, advanced.Liner3DPM.staticFriction });
+        Assert.Equal(new[] { 0.5f, 0.5f, 0.3f, 0.3f, 0.3f }, new[] { advanced.Large2DPM.bounciness, advanced.Large3DPM.bounciness,
+                                                              advanced.Large2DPM.friction, advanced.Large3DPM.staticFriction, advanced.Large3DPM.dynamicFriction });
+        Assert.Equal(new[] { 0.6f, 0.6f, 0.9f, 0.9f, 0.9f }, new[] { advanced.Small2DPM.bounciness, advanced.Small3DPM.bounciness,
+                                                              advanced.Small2DPM.friction, advanced.Small3DPM.staticFriction, advanced.Small3DPM.dynamicFriction });
+        Assert.Equal(new[] { 0.35f, 0.35f, 0.45f, 0.45f, 0.45f }, new[] { advanced.Liner2DPM.bounciness, advanced.Liner3DPM.bounciness,
+                                                                  advanced.Liner2DPM.friction, advanced.Liner3DPM.staticFriction, advanced.Liner3DPM.dynamicFriction });
         Assert.Equal(new[] { 2f, 1, 0.7f, 3 }, new[] { large2D.mass, large2D.drag, large2D.angularDrag, large2D.gravityScale });
         Assert.Equal(new[] { 2f, 1, 0.7f }, new[] { large3D.mass, large3D.drag, large3D.angularDrag });
         Assert.Equal(new[] { 4f, 1.5f, 0.8f, 2.5f }, new[] { small2D.mass, small2D.drag, small2D.angularDrag, small2D.gravityScale });

@@ -146,6 +146,7 @@ public class SAGAdvancedSliderControl : MonoBehaviour
     {
         Large2DPM.friction = new_val;
         Large3DPM.staticFriction = new_val;
+        Large3DPM.dynamicFriction = new_val;
         UpdateLabel(4, new_val, string.Empty);
     }
 
@@ -153,6 +154,7 @@ public class SAGAdvancedSliderControl : MonoBehaviour
     {
         Small2DPM.friction = new_val;
         Small3DPM.staticFriction = new_val;
+        Small3DPM.dynamicFriction = new_val;
         UpdateLabel(10, new_val, string.Empty);
     }
 
@@ -167,6 +169,7 @@ public class SAGAdvancedSliderControl : MonoBehaviour
     {
         Liner2DPM.friction = new_val;
         Liner3DPM.staticFriction = new_val;
+        Liner3DPM.dynamicFriction = new_val;
         UpdateLabel(13, new_val, string.Empty);
     }
 

@@ -528,7 +528,7 @@ public class SAGSliderControl : MonoBehaviour {
             i -= 1;
             Rigidbody2D OldRB = OldMatRB[i];
             Rigidbody NewRB = NewMatRB[i];
-            NewRB.AddForce(OldRB.velocity, ForceMode.Acceleration);
+            NewRB.AddForce(OldRB.velocity, ForceMode.VelocityChange);
             NewRB.angularVelocity = new Vector3(0, 0, OldRB.angularVelocity);
             OldRB.velocity = new Vector2(0, 0);
             OldRB.angularVelocity = 0;
