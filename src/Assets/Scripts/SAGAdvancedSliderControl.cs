@@ -307,8 +307,7 @@ public class SAGAdvancedSliderControl : MonoBehaviour
         for (int iMR = 7; iMR >= 0; iMR--)
         {
             MeshRenderer thisMR = Liner3DMR[iMR];
-            bool thisMR_on = thisMR.enabled;
-            if (!thisMR_on)
+            if (!thisMR.enabled)
             {
                 thisMR.enabled = true;
             }

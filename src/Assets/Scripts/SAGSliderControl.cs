@@ -280,7 +280,7 @@ public class SAGSliderControl : MonoBehaviour {
     }
 
     void SetDepthOffset() {    
-        depth_offset = Mathf.Floor((float)(depth_layer+1)/(float)2) * depth_offset_scaler;
+        depth_offset = Mathf.Floor((depth_layer+1)/2f) * depth_offset_scaler;
         if ((depth_layer % 2) == 1) {
             depth_offset_scaler *= -1;
         }
@@ -322,7 +322,7 @@ public class SAGSliderControl : MonoBehaviour {
     /* INCOMING SLIDER FUNCTIONS */
 
     // Other Mill Controls
-    public void ChangeMillSpeed(System.Single newSpeed) {
+    public void ChangeMillSpeed(float newSpeed) {
         MillRotAnim["SAGRot"].speed = newSpeed;
     }
     public void SetLiner2DHeight(float newHeight) {
