@@ -114,13 +114,13 @@ public class SAGSliderControl : MonoBehaviour {
     List<Quaternion> CamRotPresets = new List<Quaternion>();                               // Used for normal rotations
     public GameObject MillRotGroup;
     Animation MillRotAnim;
-    AudioSource MainRotAudioMain;
+    AudioSource MillRotAudio;
 
     
     bool inputActive;
 
     void Start() {
-        MainRotAudioMain = MillRotGroup.GetComponent<AudioSource>();
+        MillRotAudio = MillRotGroup.GetComponent<AudioSource>();
         
         MillRotAnim = MillRotGroup.GetComponent<Animation>();
 
@@ -176,7 +176,7 @@ public class SAGSliderControl : MonoBehaviour {
 
     public void StartGame() {
         Time.timeScale = 1;
-        MainRotAudioMain.Play();
+        MillRotAudio.Play();
         game_paused = false;
         switched_while_paused = false;
     }
@@ -186,7 +186,7 @@ public class SAGSliderControl : MonoBehaviour {
 
     public void PauseGame() {
         Time.timeScale = 0;
-        MainRotAudioMain.Stop();
+        MillRotAudio.Stop();
         game_paused = true;
     }
     void SetupArrayLengths() {
@@ -337,10 +337,10 @@ public class SAGSliderControl : MonoBehaviour {
     }
     public void AdjustMillDepth(float newDepth) {
         Complete3DLiner.transform.localScale = new Vector3(1, 1 + newDepth, 1);
-        float new_teloax = newDepth/4;
-        Front3DCollider.localPosition = new Vector3(0, 0, 0.5f + new_teloax);
-        Rear3DCollider.localPosition = new Vector3(0, 0, -0.5f - new_teloax);
-        OOB3DTeleportPos = new Vector3(0, 0, new_teloax);
+        float new_z_offset = newDepth/4;
+        Front3DCollider.localPosition = new Vector3(0, 0, 0.5f + new_z_offset);
+        Rear3DCollider.localPosition = new Vector3(0, 0, -0.5f - new_z_offset);
+        OOB3DTeleportPos = new Vector3(0, 0, new_z_offset);
         OOB3DTeleportPoint.localPosition = OOB3DTeleportPos;
     }
 
@@ -361,14 +361,14 @@ public class SAGSliderControl : MonoBehaviour {
     }
 
     // General Adjust Material Amount For Any Material 
-    public void GeneralAdjustMaterialAmount(int newAmount, ref int RefedCurrentCount, ref Transform[] RefedGameObjects,
+    public void GeneralAdjustMaterialAmount(int newAmount, ref int RefedCurrentCount, ref Transform[] RefedTransforms,
                                                                 ref Vector3[] RefedPositions) {
         int difference, offset, index_pos_modifier;
         bool active;
         ReturnDifferenceParams(newAmount, RefedCurrentCount, out difference, out offset, out active, out index_pos_modifier);
         while (difference != 0) {
             int final_index = RefedCurrentCount + index_pos_modifier;
-            Transform obj = RefedGameObjects[final_index];
+            Transform obj = RefedTransforms[final_index];
             obj.gameObject.SetActive(active);
             if (!active) {
                 obj.localPosition = RefedPositions[final_index];
