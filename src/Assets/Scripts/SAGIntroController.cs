@@ -15,7 +15,7 @@ public class SAGIntroController : MonoBehaviour
     public Light[] SceneLights;
     public AudioClip HeavySlide;
     public AudioClip HeavySlam;
-    IEnumerator singleFXRoutineIE;
+    IEnumerator mainRoutineIE;
     IEnumerator pauseRoutineIE;
     Coroutine MainRoutine;
     Coroutine PauseRoutine;
@@ -31,8 +31,8 @@ public class SAGIntroController : MonoBehaviour
 
     public void TriggerSequence()
     {
-        singleFXRoutineIE = IntroSequence();
-        MainRoutine = StartCoroutine(singleFXRoutineIE);
+        mainRoutineIE = IntroSequence();
+        MainRoutine = StartCoroutine(mainRoutineIE);
     }
 
     IEnumerator IntroSequence()
