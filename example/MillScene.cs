@@ -123,7 +123,7 @@ public class MillScene {
         m.MaxSmall2DCount = 16;
         m.SmallMatRows = 4;
 
-        // Main UI, with the sliders wired as ../shared/JOBS.md says: minimum, maximum, value, handler
+        // Main UI, with the sliders wired as the scene wires them: minimum, maximum, value, handler
         GameObject ui = i.MainUI = Make("MainUI", null, false);
         m.UI2DGroup = Make("UI2DGroup", ui);
         m.UI3DGroup = Make("UI3DGroup", ui, false);

@@ -4,14 +4,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, through the example's scene as the program starts it,
-// with the branches that job rests on
-public class JobTests {
+// One test for each thing the mill simulator does, through the example's scene as the program
+// starts it, with the branches that it rests on
+public class SAGMillTests {
     readonly MillScene scene = MillScene.Build();
     readonly SAGSliderControl main;
     readonly SAGAdvancedSliderControl advanced;
 
-    public JobTests() {
+    public SAGMillTests() {
         main = scene.Main;
         advanced = scene.Advanced;
         PlayerLoop.Frame(0);
